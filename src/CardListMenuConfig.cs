@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+[CreateAssetMenu(menuName = "CreateCardListData")]
+public class CardListMenuConfig : ScriptableObject
+{
+    public List<CardListData> cardListData;
+}
