@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UniRx;
-using LitJson;
 using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

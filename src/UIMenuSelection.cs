@@ -20,6 +20,7 @@ public class UIMenuSelection : IUIView {
 				_old = null;
 			else
 				_old = _oldData[_newData[i].id];												// di upgrade
+			_button.GetComponent<UIMenuSelectionButton>().Init(i, _newData[i], _old);
 		
 			_button.transform.localScale = Vector3.one;											// scale objek baru
 		}

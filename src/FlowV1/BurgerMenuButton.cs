@@ -15,7 +15,7 @@ namespace FlowV1
         {
             thisButton.onClick.AddListener(() =>
             {
-                _model.function();
+                _model.function.Invoke();
             });
 
             label.text = _model.name;

@@ -56,7 +56,7 @@ namespace FlowV1
 
         private void ReplayFunction()
         {
-
+            TrackableEvents.OnReplay();
         }
 
         private void ChangeLanguageFunction()
@@ -106,7 +106,7 @@ namespace FlowV1
            });
         }
 
-        private IEnumerator SwitchSceneLoadingStream(KM_DATASET_MODEL _data, UniRx.IObserver<bool> _observer)
+        private IEnumerator SwitchSceneLoadingStream(KM_DATASET_MODEL _data, IObserver<bool> _observer)
         {
             var _progress = DataManager.Instance.assetBundleFetcher.assetBundleDonwloadProggress[_data.id];
             while (_progress < 999f)

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IUIView
+{
+	GameObject mainRoot { get; }
+}

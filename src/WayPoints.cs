@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class WayPoints : MonoBehaviour
+{
+    public float radius;
+}
