@@ -32,6 +32,13 @@ public abstract class PlayerTest : IDisposable
 		return output.ToString ().Substring (mark);
 	}
 
+	// From start-up to the AR scene of the card at _index in the list.
+	protected string OpenSet (int _index)
+	{
+		Start ();
+		return Run ("click notificationButton", "click startButton", "click " + (_index + 2), "wait 5");
+	}
+
 	public void Dispose ()
 	{
 		Host.Stop ();

@@ -43,13 +43,9 @@ namespace SerialNumber
         {
             COTC_Keys_MODEL _keys = cotcKeys.Find(_key => _key.enviID == _enviID);
             if (_keys == null)
-            {
                 Debug.LogError("<color=red>[COTC] No enviroment with id " + _enviID + "</color>");
-                Report(_callback, false);
-                return;
-            }
-
-            Debug.Log("<color=yellow>[COTC] Enviroment " + _keys.name + "</color>");
+            else
+                Debug.Log("<color=yellow>[COTC] Enviroment " + _keys.name + "</color>");
             CotcObject.InitCotc(() => CheckDevice(_serial, _callback));
         }
 

@@ -25,7 +25,7 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static string dataPath { get; set; } = Path.Combine (Environment.CurrentDirectory, "Assets");
-		public static string persistentDataPath { get; set; } = Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.LocalApplicationData), "unity3d", "Assembly-CSharp");
+		public static string persistentDataPath { get; set; } = Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "unity3d", "Assembly-CSharp");
 		public static string streamingAssetsPath { get { return dataPath + "/StreamingAssets"; } }
 		public static event Action quitting;
 
