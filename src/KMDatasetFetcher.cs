@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Newtonsoft.Json;
@@ -60,9 +59,7 @@ public class KMDatasetFetcher
 		}
 
 		Texture2D _texture = _www.texture;
-		Sprite _sprite = Sprite.Create (_texture, new Rect (0, 0, _texture.width, _texture.height), new Vector2 (0.5f, 0.5f));
-		_sprite.name = Path.GetFileNameWithoutExtension (_url);
-		_container [_id] = _sprite;
+		_container [_id] = Sprite.Create (_texture, new Rect (0, 0, _texture.width, _texture.height), new Vector2 (0.5f, 0.5f));
 	}
 
 	public Sprite GetCardlistTexture (string _id)
