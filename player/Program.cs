@@ -57,9 +57,14 @@ public static class Host
 
 	public static void Wait (float _seconds)
 	{
+		Frames (_seconds);
+		PrintScreen ();
+	}
+
+	static void Frames (float _seconds)
+	{
 		for (int i = 0; i < _seconds * FramesPerSecond; i++)
 			Engine.Frame ();
-		PrintScreen ();
 	}
 
 	public static void Run (string _line)
@@ -79,7 +84,7 @@ public static class Host
 			case "send": Find<Transform> (words [0]).gameObject.SendMessage (words [1]); break;
 			case "push": Push (arg, false); break;
 			case "push-open": Push (arg, true); break;
-			case "wait": Wait (float.Parse (arg, System.Globalization.CultureInfo.InvariantCulture) - 1); break;
+			case "wait": Frames (float.Parse (arg, System.Globalization.CultureInfo.InvariantCulture) - 1); break;
 			case "tree": PrintTree (Find<Transform> (arg, true), ""); return;
 			case "quit": quit = true; return;
 			default: Console.WriteLine ("Commands: click NAME|NUMBER, type NAME TEXT, key Escape, detect TARGET, lose TARGET, send NAME METHOD, push TEXT, push-open TEXT, wait SECONDS, tree NAME, quit"); return;

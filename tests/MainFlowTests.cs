@@ -101,7 +101,8 @@ public class MainFlowTests : PlayerTest
 		screen = Run ("click languageButton");
 		Assert.Contains ("tawaf_eng", screen);
 		Assert.Contains ("subtitle: Tawaf circles the Kaaba seven times.", screen);
-		Assert.Contains ("subtitle: Tawaf circles the Kaaba seven times.", Run ("wait 2", "click replayButton"));
+		Assert.DoesNotContain ("subtitle: Tawaf circles the Kaaba seven times.", Run ("wait 2"));
+		Assert.Contains ("subtitle: Tawaf circles the Kaaba seven times.", Run ("click replayButton"));
 		screen = Run ("lose Tawaf");
 		Assert.DoesNotContain ("audio", screen);
 		Assert.DoesNotContain ("trackableUI", screen);
