@@ -162,14 +162,6 @@ namespace CotcSdk
 			return this;
 		}
 
-		public Promise<U> Then<U>(Func<T, Promise<U>> onResolve)
-		{
-			Promise<U> next = new Promise<U>();
-			Then(v => onResolve(v).Then(next.Resolve).Catch(next.Reject));
-			Catch(next.Reject);
-			return next;
-		}
-
 		public Promise<T> Catch(Action<Exception> onReject)
 		{
 			handled = true;
@@ -201,17 +193,10 @@ namespace CotcSdk
 		}
 
 		public Bundle this[string key] {
-			get {
-				Dictionary<string, Bundle> d = value as Dictionary<string, Bundle>;
-				Bundle b;
-				return d != null && d.TryGetValue(key, out b) ? b : null;
-			}
 			set { ((Dictionary<string, Bundle>)this.value)[key] = value; }
 		}
 
 		public static implicit operator Bundle(string s) { return new Bundle { value = s }; }
-
-		public static implicit operator Bundle(int i) { return new Bundle { value = i }; }
 
 		object Plain()
 		{

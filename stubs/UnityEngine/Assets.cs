@@ -60,7 +60,7 @@ namespace UnityEngine
 
 	public class AudioClip : Object { }
 
-	public enum TextureFormat { RGB24 = 3, RGBA32 = 4, DXT1 = 10 }
+	public enum TextureFormat { RGB24 = 3, DXT1 = 10 }
 
 	public class Texture2D : Object
 	{

@@ -237,8 +237,6 @@ namespace UnityEngine
 
 		public T GetComponent<T> () { return gameObject.GetComponent<T> (); }
 		public T GetComponentInChildren<T> (bool includeInactive = false) { return gameObject.GetComponentInChildren<T> (includeInactive); }
-		public T[] GetComponentsInChildren<T> (bool includeInactive = false) { return gameObject.GetComponentsInChildren<T> (includeInactive); }
-		public void SendMessage (string methodName) { gameObject.SendMessage (methodName); }
 	}
 
 	public class Behaviour : Component
@@ -261,7 +259,6 @@ namespace UnityEngine
 			return StartCoroutine ((IEnumerator)Engine.Call (this, Engine.FindMethod (GetType (), methodName)));
 		}
 
-		public void StopCoroutine (Coroutine routine) { Engine.StopCoroutine (routine); }
 		public void StopAllCoroutines () { Engine.StopCoroutines (this); }
 		public static void print (object message) { Debug.Log (message); }
 	}

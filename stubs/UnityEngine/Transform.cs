@@ -28,8 +28,6 @@ namespace UnityEngine
 
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Transform parent { get { return parentTransform; } set { SetParent (value); } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild (int index) { return children [index]; }
 		public IEnumerator GetEnumerator () { return children.ToArray ().GetEnumerator (); }
 
 		public void LookAt (Transform target) { rotation = Quaternion.LookRotation (target.position - position); }

@@ -129,11 +129,9 @@ namespace Vuforia
 
 		public string TrackableName { get { return Trackable == null ? null : Trackable.Name; } }
 
-		// As Vuforia does, a new handler is told the current status at once.
 		public void RegisterTrackableEventHandler(ITrackableEventHandler handler)
 		{
 			handlers.Add(handler);
-			handler.OnTrackableStateChanged(status, status);
 		}
 
 		// Host method: the camera finds (TRACKED) or loses (NOT_FOUND) this target; handlers hear of a change.
