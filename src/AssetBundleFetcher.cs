@@ -27,8 +27,7 @@ public class AssetBundleFetcher
 	{
 		if (!assetDictionary.ContainsKey (_data.id)) {
 
-			if (!assetBundleDonwloadProggress.ContainsKey (_data.id))
-				assetBundleDonwloadProggress.Add (_data.id, 0);
+			assetBundleDonwloadProggress [_data.id] = 0;
 
 			Debug.Log ("<color=yellow>Begin fetch asset bundle \"" + GameParam.DATASET_ASSETBUNDLE_FOLDER_URL + _data.filename + "\" from server</color>");
 
@@ -38,7 +37,7 @@ public class AssetBundleFetcher
 			});
 
 
-			var spriteFetcher = ObservableWWW.LoadFromCacheOrDownload (GameParam.DATASET_ASSETBUNDLE_FOLDER_URL + GameParam.REQUIRE_SPRITE_URL, _data.version, progress).Subscribe (spriteBundle => {
+			var spriteFetcher = ObservableWWW.LoadFromCacheOrDownload (GameParam.DATASET_ASSETBUNDLE_FOLDER_URL + GameParam.REQUIRE_SPRITE_URL, _data.version).Subscribe (spriteBundle => {
 				FinishFetchSprites (spriteBundle, _data);
 			}, _eer => {
 				Debug.Log ("<color=red>" + _eer + "</color>");
@@ -48,6 +47,7 @@ public class AssetBundleFetcher
 				FinnishFetch (_www, _data);
 			}, _eer => {
 				Debug.Log ("<color=red>" + _eer + "</color>");
+				assetBundleDonwloadProggress [_data.id] = -1;
 			});
 
 			Debug.Log ("[ASSET BUNDLE FETCHER] CR FETCH ASSET BUNDLE ASYNC : " + (GameParam.DATASET_ASSETBUNDLE_FOLDER_URL + _data.filename + _data.version));
@@ -56,6 +56,7 @@ public class AssetBundleFetcher
 
 	private void FinishFetchSprites (AssetBundle _www, KM_DATASET_MODEL _data)
 	{
+		assetDictionary [GameParam.REQUIRE_SPRITE_URL] = _www;
 		Debug.Log ("[ASSET BUNDLE FETCHER] FINISH FETCH SPRITES : " + GameParam.ASSETBUNDLE_CONTENT_DB_FILE_PATH (_data.id));
 	}
 

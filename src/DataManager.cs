@@ -96,6 +96,11 @@ public class DataManager : MonoBehaviour
 		float _progress = 0;
 		while (!assetBundleFetcher.assetDictionary.ContainsKey (_data.id)) {
 			assetBundleFetcher.assetBundleDonwloadProggress.TryGetValue (_data.id, out _progress);
+			if (_progress < 0) {
+				UIEvents.ShowDownload (false);
+				UIEvents.ShowMenu (KMDatasetFetcher.new_KM_DATASET_MODELs, KMDatasetFetcher.local_KM_DATASET_MODEL);
+				yield break;
+			}
 			UIEvents.ShowDownload (true, _progress);
 			yield return null;
 		}

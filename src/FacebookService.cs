@@ -43,6 +43,8 @@ namespace Master_UI
             Texture2D _texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
             _texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
             _texture.Apply();
+            if (textureScreenShot != null)
+                UnityEngine.Object.Destroy(textureScreenShot);
             textureScreenShot = _texture;
 
             _observer.OnNext(_texture);

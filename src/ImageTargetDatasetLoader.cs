@@ -66,6 +66,9 @@ public class ImageTargetDatasetLoader
 						Debug.Log ("<color = yellow>Warning: No trackable objects for " + _DATASET_MODEL.datasetname);
 					}
 			}
+		} else {
+			objectTracker.DestroyDataSet (dataset, false);
+			Debug.LogError ("<color=red>Failed to load Dataset: " + _DATASET_MODEL.datasetname + "</color>");
 		}
 	}
 

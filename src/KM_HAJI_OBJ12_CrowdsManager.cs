@@ -36,6 +36,7 @@ public class KM_HAJI_OBJ12_CrowdsManager : MonoBehaviour
             InstantiateCrowds(crowdVariables.crowdCounts - crowdPool.Count);
         }
 
+        StopAllCoroutines();
         StartCoroutine(ChangeThrowCoroutine());
     }
 
@@ -68,7 +69,7 @@ public class KM_HAJI_OBJ12_CrowdsManager : MonoBehaviour
 
     private int GetRandomThrowCount()
     {
-        return Random.Range(crowdVariables.minThrowCounts, crowdVariables.maxThrowCounts);
+        return Random.Range(crowdVariables.minThrowCounts, crowdVariables.maxThrowCounts + 1);
     }
 
     //calculate spawn position, limited by radius

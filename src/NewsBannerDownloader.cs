@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UniRx;
+using Newtonsoft.Json;
 
 [System.Serializable]
 public class NewsBannerDownloader
@@ -54,7 +55,7 @@ public class NewsBannerDownloader
         {
             ObservableWWW.Get(GameParam.BANNER_UI_URL).Subscribe(result =>
             {
-                UseDefaultValues();
+                DataManager.Instance.bannerPropertyList.AddRange(JsonConvert.DeserializeObject<List<NEWS_BANNER_MODEL>>(result));
                 observer.OnNext(true);
                 observer.OnCompleted();
             },
@@ -83,6 +84,16 @@ public class NewsBannerDownloader
     {
         return Observable.Create((IObserver<bool> observer) =>
         {
+            int _imagesLeft = _needDownload ? DataManager.Instance.bannerPropertyList.Count : 0;
+            Action _imageDone = () =>
+            {
+                if (--_imagesLeft == 0)
+                {
+                    observer.OnNext(true);
+                    observer.OnCompleted();
+                }
+            };
+
             if (_needDownload)
             {
                 for (int i = 0; i < DataManager.Instance.bannerPropertyList.Count; i++)
@@ -101,11 +112,20 @@ public class NewsBannerDownloader
                         {
                             observer.OnError(new System.Exception("Sprite Error"));
                         }
+                        _imageDone();
+                    },
+                    Error =>
+                    {
+                        Debug.LogError("Banner image : " + Error);
+                        _imageDone();
                     });
                 }
             }
-            observer.OnNext(true);
-            observer.OnCompleted();
+            if (_imagesLeft == 0)
+            {
+                observer.OnNext(true);
+                observer.OnCompleted();
+            }
             return Disposable.Empty;
         });
     }

@@ -22,12 +22,14 @@ public class ThrowingCrowd : MonoBehaviour
     public void Init(int _throwCount, float _minThrowDelay, float _maxThrowDelay, Transform _centerPoint)
     {
         maxThrowCount = _throwCount;
+        throwCount = 0;
         minThrowDelay = _minThrowDelay;
         maxThrowDelay = _maxThrowDelay;
 
         delay = RandomizeDelay();
 
         transform.LookAt(_centerPoint);
+        StopAllCoroutines();
         StartCoroutine(CheckThrowingCoroutine());
     }
 
@@ -39,7 +41,7 @@ public class ThrowingCrowd : MonoBehaviour
         Throw();
 
         //handle consecutive throwing
-        while (true)
+        while (throwCount < maxThrowCount)
         {
             delay -= Time.deltaTime;
             if (delay <= 0)

@@ -64,7 +64,7 @@ public class ThrowingCrowdManager : MonoBehaviour
 
     private int GetRandomThrowCount()
     {
-        return Random.Range(crowdVariables.minThrowCounts, crowdVariables.maxThrowCounts);
+        return Random.Range(crowdVariables.minThrowCounts, crowdVariables.maxThrowCounts + 1);
     }
 
     //calculate spawn position, limited by radius

@@ -19,6 +19,7 @@ public class UIInfoPopup{
 		infoText.text = _infoText;
 		infoButtonCaption.text = _buttonCaption;
 
+		callback = null;
 		if(_callback != null) callback = () => _callback();		// delegate pemanggilan _callback di dalam delegate callback
 
 		mainRoot.SetActive(true);

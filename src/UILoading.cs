@@ -9,12 +9,14 @@ public class UILoading{
 
 
     private bool isLoading;
+    private int currentTick;
     public IEnumerator TickCoroutine () {
 		root.SetActive(true);
 
 		isLoading = true;
+		int _tick = ++currentTick;
 
-		while(isLoading){
+		while(isLoading && _tick == currentTick){
 			switch (loadingLabel.text) {
 				case "Loading" :
 					loadingLabel.text = "Loading.";

@@ -64,6 +64,8 @@ public class UI_Facebook
 
     public void ClosePreview()
     {
+        if (FacebookService.Instance.textureScreenShot != null)
+            UnityEngine.Object.Destroy(FacebookService.Instance.textureScreenShot);
         FacebookService.Instance.textureScreenShot = null;
         bGScreenShot.SetActive(false);
         facebookShareGroup.SetActive(false);

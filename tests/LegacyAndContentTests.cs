@@ -21,6 +21,12 @@ public class LegacyAndContentTests : PlayerTest
 		var screen = Run ("click backToMainMenu");
 		Assert.Contains ("updateLabel: (PLAY)", screen);
 		Assert.DoesNotContain ("startButton", screen);
+
+		// A set whose bundle is not on the server: the list comes back.
+		DataManager.Instance.KMDatasetFetcher.new_KM_DATASET_MODELs [1].filename = "km009";
+		Run ("click 2", "type inputField km001-abc", "click validateButton", "wait 3");
+		Object.FindObjectOfType<UIManager> ().serialPromt.ValidatedSerial (true);
+		Assert.Contains ("updateLabel: (DOWNLOAD)", Run ("click okButton"));
 	}
 
 	[Fact]
@@ -29,7 +35,7 @@ public class LegacyAndContentTests : PlayerTest
 		OpenSet (0);
 		Run ("detect Jamarat");
 		Assert.Equal (4, Run ("tree KM000-Jamarat").Split ('\n').Count (l => l.Contains ("Pilgrim(Clone)")));
-		var tree = Run ("wait 2", "tree KM000-Jamarat");
+		var tree = Run ("wait 2.5", "tree KM000-Jamarat");
 		Assert.Contains ("Jumrah Wustha (0.0, 0.0, 0.0)\n", tree);
 		Assert.Contains ("pebbles (0.0, 0.0, 0.0), particles playing", tree);
 		Run ("lose Jamarat", "detect Mina");

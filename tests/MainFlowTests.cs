@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using FlowV1;
+using UniRx;
 using UnityEngine;
 using Xunit;
 
@@ -11,8 +12,18 @@ public class MainFlowTests : PlayerTest
 	{
 		Assert.Contains ("[1] InitCanvas/notificationButton", Start ());
 		Assert.Equal ("KM001_icon", DataManager.Instance.KMDatasetFetcher.GetCardlistIcon ("KM001").name);
-		Assert.Equal (2, DataManager.Instance.spriteList.Count);
+		Assert.Empty (DataManager.Instance.spriteList);
 		Assert.Contains ("== MainMenu ==", Run ("click notificationButton"));
+
+		// A server banner: its model is kept and its image is in before the fetch reports.
+		string server = Directory.CreateDirectory (Path.Combine (Application.persistentDataPath, "server")).FullName;
+		File.WriteAllText (Path.Combine (server, "news_banner.json"), "[{\"id\":\"7\",\"imageurl\":\"" + GameParam.SERVER_URL + "banners/banner0.png\"}]");
+		GameParam.SERVER_URL = new System.Uri (server + "/").AbsoluteUri;
+		int spritesWhenFetched = 0;
+		new NewsBannerDownloader (null).Fetch ().Subscribe (_ => spritesWhenFetched = DataManager.Instance.spriteList.Count);
+		Run ("wait 1");
+		Assert.Equal ("7", DataManager.Instance.bannerPropertyList.Single ().id);
+		Assert.Equal (1, spritesWhenFetched);
 	}
 
 	[Fact]
@@ -60,6 +71,14 @@ public class MainFlowTests : PlayerTest
 		Run ("click backButton", "click startButton");
 		Assert.Contains ("Loading", Run ("click 2"));
 		Assert.Contains ("== ImageTargetScene ==", Run ("wait 3"));
+
+		// A set whose bundle is not on the server: the failure shows, and Escape goes back to the list.
+		Run ("click backButton", "click startButton");
+		DataManager.Instance.KMDatasetFetcher.new_KM_DATASET_MODELs [2].filename = "km009";
+		Assert.Contains ("info: Download Gagal!", Run ("click 4"));
+		var screen = Run ("key Escape");
+		Assert.Contains ("buttonLabel: Kartu Kosong", screen);
+		Assert.DoesNotContain ("quitPromt", screen);
 	}
 
 	[Fact]

@@ -165,7 +165,8 @@ namespace FlowV1
                     return i;
             }
 
-            return 0;
+            // none listed: the serial view, whose back is the last listed view
+            return views.Count;
         }
 
         public void AboutUs()

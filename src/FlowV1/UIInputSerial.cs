@@ -173,7 +173,7 @@ namespace FlowV1
             Debug.LogError("DownloadProgressCoroutine");
 
             float _progress = DataManager.Instance.assetBundleFetcher.assetBundleDonwloadProggress[_KM_DATASET_ID];
-            while (_progress <= 100)
+            while (_progress >= 0 && _progress <= 100)
             {
                 _progress = DataManager.Instance.assetBundleFetcher.assetBundleDonwloadProggress[_KM_DATASET_ID];
 
@@ -181,6 +181,12 @@ namespace FlowV1
                 backBtnGO.SetActive(false);
 
                 yield return new WaitForEndOfFrame();
+            }
+
+            if (_progress < 0)
+            {
+                authenticatePromt.info.text = "Download Gagal!";
+                yield break;
             }
 
             _observer.OnNext(true);

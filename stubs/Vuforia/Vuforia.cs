@@ -52,6 +52,12 @@ namespace Vuforia
 			return activeDataSets.Remove(dataSet);
 		}
 
+		// An active dataset can't be destroyed; an inactive one holds nothing here.
+		public bool DestroyDataSet(DataSet dataSet, bool destroyUnusedTrackables)
+		{
+			return !activeDataSets.Contains(dataSet);
+		}
+
 		public IEnumerable<DataSet> GetActiveDataSets()
 		{
 			return activeDataSets.ToList();
