@@ -84,7 +84,8 @@ public class NewsBannerDownloader
     {
         return Observable.Create((IObserver<bool> observer) =>
         {
-            int _imagesLeft = _needDownload ? DataManager.Instance.bannerPropertyList.Count : 0;
+            // one step per image, and one for the loop below, so that it reports once all are in
+            int _imagesLeft = (_needDownload ? DataManager.Instance.bannerPropertyList.Count : 0) + 1;
             Action _imageDone = () =>
             {
                 if (--_imagesLeft == 0)
@@ -121,11 +122,7 @@ public class NewsBannerDownloader
                     });
                 }
             }
-            if (_imagesLeft == 0)
-            {
-                observer.OnNext(true);
-                observer.OnCompleted();
-            }
+            _imageDone();
             return Disposable.Empty;
         });
     }
