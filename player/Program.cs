@@ -152,7 +152,7 @@ public static class Host
 			string label = go.transform.parent == null ? go.name : go.transform.parent.name + "/" + go.name;
 			if (go.GetComponent<Button> () != null) {
 				buttons.Add (go.GetComponent<Button> ());
-				Console.WriteLine ("  [" + buttons.Count + "] " + label + (go.GetComponent<Image> ().sprite != null ? " (" + SpriteName (go.GetComponent<Image> ().sprite) + ")" : ""));
+				Console.WriteLine ("  [" + buttons.Count + "] " + label + (go.GetComponent<Image> () != null && go.GetComponent<Image> ().sprite != null ? " (" + SpriteName (go.GetComponent<Image> ().sprite) + ")" : ""));
 			} else if (go.GetComponent<Image> () != null && go.GetComponent<Image> ().sprite != null)
 				Console.WriteLine ("  image " + label + ": " + SpriteName (go.GetComponent<Image> ().sprite));
 			if (go.GetComponent<Text> () != null && go.GetComponent<Text> ().text != "")
