@@ -37,14 +37,14 @@ public class AssetBundleFetcher
 			});
 
 
-			var spriteFetcher = ObservableWWW.LoadFromCacheOrDownload (GameParam.DATASET_ASSETBUNDLE_FOLDER_URL + GameParam.REQUIRE_SPRITE_URL, _data.version).Subscribe (spriteBundle => {
+			ObservableWWW.LoadFromCacheOrDownload (GameParam.DATASET_ASSETBUNDLE_FOLDER_URL + GameParam.REQUIRE_SPRITE_URL, _data.version).Subscribe (spriteBundle => {
 				FinishFetchSprites (spriteBundle, _data);
 			}, _eer => {
 				Debug.Log ("<color=red>" + _eer + "</color>");
 			});
 
-			var fetcher = ObservableWWW.LoadFromCacheOrDownload (GameParam.DATASET_ASSETBUNDLE_FOLDER_URL + _data.filename, _data.version, progress).Subscribe (_www => {
-				FinnishFetch (_www, _data);
+			ObservableWWW.LoadFromCacheOrDownload (GameParam.DATASET_ASSETBUNDLE_FOLDER_URL + _data.filename, _data.version, progress).Subscribe (_bundle => {
+				FinnishFetch (_bundle, _data);
 			}, _eer => {
 				Debug.Log ("<color=red>" + _eer + "</color>");
 				assetBundleDonwloadProggress [_data.id] = -1;
@@ -54,21 +54,20 @@ public class AssetBundleFetcher
 		}
 	}
 
-	private void FinishFetchSprites (AssetBundle _www, KM_DATASET_MODEL _data)
+	private void FinishFetchSprites (AssetBundle _bundle, KM_DATASET_MODEL _data)
 	{
-		assetDictionary [GameParam.REQUIRE_SPRITE_URL] = _www;
+		assetDictionary [GameParam.REQUIRE_SPRITE_URL] = _bundle;
 		Debug.Log ("[ASSET BUNDLE FETCHER] FINISH FETCH SPRITES : " + GameParam.ASSETBUNDLE_CONTENT_DB_FILE_PATH (_data.id));
 	}
 
-	private void FinnishFetch (AssetBundle _www, KM_DATASET_MODEL _data)
+	private void FinnishFetch (AssetBundle _bundle, KM_DATASET_MODEL _data)
 	{
-		assetDictionary.Add (_data.id, _www);
+		assetDictionary.Add (_data.id, _bundle);
 		Debug.Log ("[ASSET BUNDLE FETCHER] FINISH FETCH : " + GameParam.ASSETBUNDLE_CONTENT_DB_FILE_PATH (_data.id));
-		TextAsset targetFile = (TextAsset)_www.LoadAsset (GameParam.ASSETBUNDLE_CONTENT_DB_FILE_PATH (_data.id));
-		List<KM_ASSET_MODEL> youtuber = new List<KM_ASSET_MODEL> ();
-		youtuber = JsonConvert.DeserializeObject<List<KM_ASSET_MODEL>> (targetFile.text);
+		TextAsset targetFile = (TextAsset)_bundle.LoadAsset (GameParam.ASSETBUNDLE_CONTENT_DB_FILE_PATH (_data.id));
+		List<KM_ASSET_MODEL> assetModels = JsonConvert.DeserializeObject<List<KM_ASSET_MODEL>> (targetFile.text);
 		if (!assetModelListDictionary.ContainsKey (_data.id)) {
-			assetModelListDictionary.Add (_data.id, youtuber);
+			assetModelListDictionary.Add (_data.id, assetModels);
 		}
 
 		DataManager.Instance.SaveToKMDataset (_data);
@@ -93,23 +92,22 @@ public class AssetBundleFetcher
 
 			string path = "file://" + Application.dataPath + "/AssetBundles/" + _data.filename;
 			Debug.LogError (path);
-			var fetcher = ObservableWWW.LoadFromCacheOrDownload (path, _data.version, progress).Subscribe (_www => {
-				FinnishFetchLocal (_www, _data);
+			ObservableWWW.LoadFromCacheOrDownload (path, _data.version, progress).Subscribe (_bundle => {
+				FinnishFetchLocal (_bundle, _data);
 			}, _err => {
 				Debug.Log ("<color=red>" + _err + "</color>");
 			});
 		}
 	}
 
-	private void FinnishFetchLocal (AssetBundle _www, KM_DATASET_MODEL _data)
+	private void FinnishFetchLocal (AssetBundle _bundle, KM_DATASET_MODEL _data)
 	{
-		assetDictionary.Add (_data.id, _www);
+		assetDictionary.Add (_data.id, _bundle);
 		Debug.LogWarning ("[ASSET BUNDLE FETCHER] FINISH FETCH LOCAL : " + GameParam.ASSETBUNDLE_CONTENT_DB_FILE_PATH (_data.id));
-		TextAsset targetFile = (TextAsset)_www.LoadAsset (GameParam.ASSETBUNDLE_CONTENT_DB_FILE_PATH (_data.id));
-		List<KM_ASSET_MODEL> youtuber = new List<KM_ASSET_MODEL> ();
-		youtuber = JsonConvert.DeserializeObject<List<KM_ASSET_MODEL>> (targetFile.text);
+		TextAsset targetFile = (TextAsset)_bundle.LoadAsset (GameParam.ASSETBUNDLE_CONTENT_DB_FILE_PATH (_data.id));
+		List<KM_ASSET_MODEL> assetModels = JsonConvert.DeserializeObject<List<KM_ASSET_MODEL>> (targetFile.text);
 		if (!assetModelListDictionary.ContainsKey (_data.id)) {
-			assetModelListDictionary.Add (_data.id, youtuber);
+			assetModelListDictionary.Add (_data.id, assetModels);
 		}
 		Debug.Log ("<color=light green>Downloaded assetbunle " + _data.filename + "</color>");
 
@@ -156,8 +154,7 @@ public class AssetBundleFetcher
 
 	public string LoadSubtitle (string _key)
 	{
-		string subtitle = assetDictionary [_key].LoadAsset<TextAsset> (GameParam.ASSETBUNDLE_SUBTITLE_FILE_PATH (_key)).text;
-		return subtitle;
+		return assetDictionary [_key].LoadAsset<TextAsset> (GameParam.ASSETBUNDLE_SUBTITLE_FILE_PATH (_key)).text;
 	}
 
 	List<Sprite> GetArabSubs (string _key, KM_ASSET_MODEL _db)
@@ -171,8 +168,7 @@ public class AssetBundleFetcher
 
 	AudioClip GetAudio (string _key, string _fileName)
 	{
-		AudioClip _tempAC = assetDictionary [_key].LoadAsset<AudioClip> (GameParam.ASSETBUNDLE_AUDIO_FILE_PATH (_key, _fileName));
-		return _tempAC;
+		return assetDictionary [_key].LoadAsset<AudioClip> (GameParam.ASSETBUNDLE_AUDIO_FILE_PATH (_key, _fileName));
 	}
 
 	public Dictionary<string, string> GetSubtitleNames (string _key)
