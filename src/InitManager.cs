@@ -20,7 +20,7 @@ public class InitManager : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        var cancel = Observable.FromCoroutine(DataManager.Instance.KMDatasetFetcher.Fetch).
+        var stream = Observable.FromCoroutine(DataManager.Instance.KMDatasetFetcher.Fetch).
                     SelectMany(_unit => newsBannerDownloader.Fetch(), (unit, isNewsFetched) => new { unit, isNewsFetched }).
                     SelectMany((_pair) =>
                     {
@@ -30,7 +30,7 @@ public class InitManager : MonoBehaviour
                         return _pair.isNewsFetched;
                     });
 
-        cancel.Subscribe((_val) =>
+        stream.Subscribe((_val) =>
         {
             if (_val)
             {

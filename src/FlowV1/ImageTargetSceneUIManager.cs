@@ -43,13 +43,13 @@ namespace FlowV1
 
         private void Awake()
         {
-            var cancel = trackableUI.Init(ReplayFunction, ChangeLanguageFunction).SelectMany(_trackableReady =>
+            var stream = trackableUI.Init(ReplayFunction, ChangeLanguageFunction).SelectMany(_trackableReady =>
             {
                 return overlayUI.Init(BackButtonFunc, DataManager.Instance.KMDatasetFetcher.local_KM_DATASET_MODEL.Values.ToList(),
             SwitchSceneFunc);
             }, (_trackableReady, _overlayReady) => _trackableReady);
 
-            var subscription = cancel.Subscribe(_val =>
+            stream.Subscribe(_val =>
              {
              });
         }
@@ -97,8 +97,8 @@ namespace FlowV1
                DataManager.Instance.selectDataContainer = _selectedData;
 
                DataManager.Instance.assetBundleFetcher.FetchAssetBundleAsync(_selectedData);
-               var cancel = Observable.FromCoroutine<bool>((_observer) => SwitchSceneLoadingStream(_selectedData, _observer));
-               var subscribers = cancel.Subscribe((_val) =>
+               var stream = Observable.FromCoroutine<bool>((_observer) => SwitchSceneLoadingStream(_selectedData, _observer));
+               stream.Subscribe((_val) =>
                 {
                     GC.Collect();
                     SceneManager.LoadScene("ImageTargetScene");
