@@ -132,7 +132,7 @@ namespace FlowV1
             {
                 interactButton.image.sprite = playableButtonSprite;
 
-                System.String stringID = data.id.Substring(4, 1);
+                string stringID = data.id.Substring(4, 1);
 
 
                 #region Right Axis

@@ -20,14 +20,14 @@ namespace FlowV1
 
         public IObservable<bool> Init(Action _startButtonFunc, Action _orderButtonFunc)
         {
-            return Observable.Create<bool>(arg =>
+            return Observable.Create<bool>(observer =>
             {
                 startButton.onClick.AddListener(() => { _startButtonFunc(); });
                 orderButton.onClick.AddListener(() => { _orderButtonFunc(); });
                 closeButton.onClick.AddListener(() => { CloseAboutUs(); });
 
-                arg.OnNext(true);
-                arg.OnCompleted();
+                observer.OnNext(true);
+                observer.OnCompleted();
                 return Disposable.Empty;
             });
         }

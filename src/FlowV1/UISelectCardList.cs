@@ -28,12 +28,10 @@ namespace FlowV1
                 {
                     for (int i = 0; i < _newData.Count; i++)
                     {
-                        int d = i;
                         GameObject temp = GameObject.Instantiate(cardMenuPrefab, listMenuRoot);
-                        KM_DATASET_MODEL dummy = null;
                         temp.GetComponent<UICardMenuButton>().Init(
                             _newData[i],
-                            dummy, 
+                            null,
                             _selectCardFunc,
                             this,
                             DataManager.Instance.KMDatasetFetcher.GetCardlistTexture(_newData[i].id)).Subscribe();
