@@ -11,7 +11,6 @@ public class RotateAroundCrowd : MonoBehaviour
     private Vector3 currentDestination;
     private int destinationIndex;
     private float randomPath;
-    private Vector3 tempDest;
 
     private Quaternion targetRotation;
 
@@ -52,9 +51,8 @@ public class RotateAroundCrowd : MonoBehaviour
             destinationIndex = 0;
         }
 
-        var tempDest = destinations[destinationIndex].transform.localPosition
+        return destinations[destinationIndex].transform.localPosition
             + (destinations[destinationIndex].transform.right * ((destinations[destinationIndex].radius * randomPath) / 100));
-        return tempDest;
     }
 
     private void NextDestination()

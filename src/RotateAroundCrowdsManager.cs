@@ -9,8 +9,7 @@ public class RotateAroundCrowdsManager : MonoBehaviour
     public int crowdCount;
     public CrowdVariables crowdVariables;
 
-    private int tempRand;
-    private float tempRandWay;
+    private int randomWayPointIndex;
 
     private List<GameObject> crowdPool = new List<GameObject>();
 
@@ -52,21 +51,21 @@ public class RotateAroundCrowdsManager : MonoBehaviour
     // initialize crowd game object properties
     private void InitCrowdObject(GameObject _crowdObj)
     {
-        tempRand = Random.Range(0, wayPoints.Count);
+        randomWayPointIndex = Random.Range(0, wayPoints.Count);
         _crowdObj.transform.localScale = Vector3.one;
-        _crowdObj.transform.localPosition = RandomSpawnPos(tempRand);
+        _crowdObj.transform.localPosition = RandomSpawnPos(randomWayPointIndex);
 
         //intialize rotate around crowd assets
         _crowdObj.GetComponent<RotateAroundCrowd>().Init(wayPoints, Random.Range(crowdVariables.minSpeed, crowdVariables.maxSpeed),
-            tempRand);
+            randomWayPointIndex);
     }
 
     //calculate spawn position, limited by radius
     private Vector3 RandomSpawnPos(int _randPoint)
     {
         return wayPoints[_randPoint].transform.localPosition +
-            new Vector3(Random.Range(-1 * wayPoints[tempRand].radius, wayPoints[tempRand].radius),
-                        0, Random.Range(0, wayPoints[tempRand].radius));
+            new Vector3(Random.Range(-1 * wayPoints[randomWayPointIndex].radius, wayPoints[randomWayPointIndex].radius),
+                        0, Random.Range(0, wayPoints[randomWayPointIndex].radius));
     }
 
     //pick random crowd prefab

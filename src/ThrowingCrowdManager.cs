@@ -71,12 +71,11 @@ public class ThrowingCrowdManager : MonoBehaviour
     private Vector3 GetSpawnPosition()
     {
         var rand = Random.Range(0f, 100f) / 100f;
-        var tempWay = rand * Mathf.PI * 2;
+        var angle = rand * Mathf.PI * 2;
 
-        var xCos = Mathf.Sin(tempWay) * Random.Range(spawnPoint.minRadiusX, spawnPoint.maxRadiusX);
-        var zCos = Mathf.Cos(tempWay) * Random.Range(spawnPoint.minRadiusY, spawnPoint.maxRadiusY);
-        var disp = new Vector3(xCos, 0, zCos) + spawnPoint.centerPoint.localPosition;
-        return disp;
+        var xOffset = Mathf.Sin(angle) * Random.Range(spawnPoint.minRadiusX, spawnPoint.maxRadiusX);
+        var zOffset = Mathf.Cos(angle) * Random.Range(spawnPoint.minRadiusY, spawnPoint.maxRadiusY);
+        return new Vector3(xOffset, 0, zOffset) + spawnPoint.centerPoint.localPosition;
     }
 
     //pick random crowd prefab
