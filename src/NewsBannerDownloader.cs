@@ -104,7 +104,7 @@ public class NewsBannerDownloader
                         Texture2D tex = new Texture2D(result.texture.width, result.texture.height, TextureFormat.DXT1, false);
                         result.LoadImageIntoTexture(tex);
                         Rect rec = new Rect(0, 0, tex.width, tex.height);
-                        Sprite spriteToUse = Sprite.Create(tex, rec, new Vector2(1, 1), 100);
+                        Sprite spriteToUse = Sprite.Create(tex, rec, Vector2.one, 100);
                         if (spriteToUse != null)
                         {
                             DataManager.Instance.spriteList.Add(spriteToUse);

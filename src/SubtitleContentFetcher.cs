@@ -16,9 +16,8 @@ public class SubtitleContentFetcher
     {
         if (!featureDatabaseDictionary.ContainsKey(_key))
         {
-            List<FeatureDatabase> _data = new List<FeatureDatabase>();
             string _subtitleTextFile = DataManager.Instance.GetSubtitle();
-            _data = JsonConvert.DeserializeObject<List<FeatureDatabase>>(_subtitleTextFile);
+            List<FeatureDatabase> _data = JsonConvert.DeserializeObject<List<FeatureDatabase>>(_subtitleTextFile);
             featureDatabaseDictionary.Add(_key, ConvertSubtitleListToDictionary(_data));
         }
 

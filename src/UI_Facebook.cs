@@ -15,7 +15,6 @@ public class UI_Facebook
     public Button fbShareButton;
     public Button shareButton;
     public Button closePreviewButton;
-    Texture2D texture;
 
     public void Init() 
     {

@@ -157,7 +157,7 @@ namespace FlowV1
 
             while (DataManager.Instance.assetBundleFetcher.assetBundleDonwloadProggress[_KM_DATASET_ID] < 999)
             {
-                LoadingTextCoroutine();
+                LoadingTextAnimation();
                 yield return new WaitForEndOfFrame();
             }
 
@@ -214,7 +214,7 @@ namespace FlowV1
             toARSceneFunction();
 		}
 
-        public void LoadingTextCoroutine()
+        public void LoadingTextAnimation()
         {
             switch (authenticatePromt.info.text)
             {
